@@ -1,0 +1,44 @@
+namespace UnityEngine.PostProcessing
+{
+    /// <summary>
+    /// These attribute types only store the value passed to their constructor; dirty is the one
+    /// field left writable.
+    /// </summary>
+    public sealed class GetSetAttribute : PropertyAttribute
+    {
+        public readonly string name;
+        public bool dirty;
+
+        public GetSetAttribute(string name)
+        {
+            this.name = name;
+        }
+    }
+
+    public sealed class MinAttribute : PropertyAttribute
+    {
+        public readonly float min;
+
+        public MinAttribute(float min)
+        {
+            this.min = min;
+        }
+    }
+
+    public sealed class TrackballAttribute : PropertyAttribute
+    {
+        public readonly string method;
+
+        public TrackballAttribute(string method)
+        {
+            this.method = method;
+        }
+    }
+
+    public sealed class TrackballGroupAttribute : PropertyAttribute
+    {
+        public TrackballGroupAttribute()
+        {
+        }
+    }
+}
