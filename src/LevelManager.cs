@@ -128,8 +128,8 @@ public class LevelManager : MonoBehaviour
 
     /// <summary>
     /// Every tower with a clip shares 0.1 volume, dividing by one less than their count since the
-    /// clicked tower is set louder afterward. Example: 3 clips give 0.05 each; exactly one clip
-    /// divides by zero.
+    /// clicked tower is set louder afterward, and by at least one. Example: 3 clips give 0.05 each;
+    /// exactly one clip gets 0.1.
     /// </summary>
     public void SetAllVolumeLow()
     {
@@ -140,7 +140,7 @@ public class LevelManager : MonoBehaviour
             if (navigationZone.audioForTower.clip != null) { count++; }
         }
         count = count - 1;
-        float vol = 0.1f / count;
+        float vol = 0.1f / Mathf.Max(count, 1);
         foreach (TransmissionZone navigationZone in navigationZones)
         {
             if (navigationZone.audioForTower.clip != null)

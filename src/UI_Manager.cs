@@ -64,7 +64,8 @@ public class UI_Manager : MonoBehaviour
 
     public void LoadMainMenu()
     {
-        
+        mainMenuUI.SetActive(true);
+        inGameUI.SetActive(false);
     }
 
     /// <summary>
@@ -169,6 +170,8 @@ public class UI_Manager : MonoBehaviour
         buttonOffVisual.SetActive(true);
         buttonOnVisual.SetActive(false);
         uiTransmitWaveVisual.SetActive(false);
+        cycleLeftButton.SetActive(false);
+        cycleRightButton.SetActive(false);
 
 
         foreach (Image song in musicButtonSprites)
@@ -192,8 +195,10 @@ public class UI_Manager : MonoBehaviour
             cycleRightButton.SetActive(false);
             return;
         }
-        // Rebuilt on each call; slots with no song found stay null.
+        // Rebuilt on each call; slots with no song found stay null and their buttons hidden.
         currentSongButtons = new SongManager.Song[3];
+        musicButtonSprites[1].gameObject.SetActive(false);
+        musicButtonSprites[2].gameObject.SetActive(false);
         SongManager.Song song1 = levelSongList[0];
         currentSongButtons[0] = song1;
         int duplicatesOfFirstSong = 0;
