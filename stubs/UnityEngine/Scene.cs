@@ -10,8 +10,8 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public float radius { get; set; } = 0.5f;
-        internal float worldRadius => radius * transform.localScale.x;
+        // Radius 0.5, scaled by the transform.
+        internal float worldRadius => 0.5f * transform.localScale.x;
     }
 
     public class MeshRenderer : Component
