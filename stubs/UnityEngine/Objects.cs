@@ -87,7 +87,7 @@ namespace UnityEngine
         // Runs the coroutine to its first yield at once, as Unity does.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Coroutine coroutine = new Coroutine(this, routine);
+            Coroutine coroutine = new Coroutine(routine);
             Engine.coroutines.Add(coroutine);
             Engine.Step(coroutine);
             return coroutine;
@@ -111,16 +111,11 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal int frame;
         internal float resumeAt;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            this.owner = owner;
-            this.routine = routine;
-        }
+        internal Coroutine(IEnumerator routine) { this.routine = routine; }
     }
 
     public class WaitForSeconds
