@@ -104,11 +104,11 @@ public class AIBrain : MonoBehaviour
         {
             StartFleeing(); 
         }
-        else if (CurrentNavigationZone != null && CheckMatchingMusicTypes(attractTypes, CurrentNavigationZone.songType) && !m_currentlyTraveling) //AI not traveling and current zone plays an attracting type
+        else if (CurrentNavigationZone != null && CheckMatchingMusicTypes(attractTypes, CurrentNavigationZone.songType) && !m_currentlyTraveling && !m_currentlyDancing) //AI not traveling and current zone plays an attracting type
         {
             StartAttraction();
         }
-        else if (!m_currentlyTraveling)
+        else if (!m_currentlyTraveling && !m_currentlyDancing)
         {
             StartWandering();
         }
@@ -116,19 +116,17 @@ public class AIBrain : MonoBehaviour
 
     private void StartAttraction()
     {
-        // Attraction only starts when an earlier move coroutine exists; on the very first frame
-        // the wander branch runs instead.
+        Debug.Log("Currently Attracted");
         if (moveCoroutine != null)
         {
-            Debug.Log("Currently Attracted");
             StopCoroutine(moveCoroutine);
-
-            moveCoroutine = StartCoroutine(DoAIMove(CurrentNavigationZone.transform.position,
-                Random.Range(migrationMinStoppingDistance, migrationMaxStoppingDistance), attractMoveSpeed, attractAngularSpeed, 0f));
-
-            m_currentlyAttracted = true;
-            return;
         }
+
+        moveCoroutine = StartCoroutine(DoAIMove(CurrentNavigationZone.transform.position,
+            Random.Range(migrationMinStoppingDistance, migrationMaxStoppingDistance), attractMoveSpeed, attractAngularSpeed, 0f));
+
+        m_currentlyAttracted = true;
+        return;
     }
 
     private void StartDancing()
@@ -203,7 +201,7 @@ public class AIBrain : MonoBehaviour
         }
         else //no other song zones to flee to, so just wander away
         {
-            moveCoroutine = StartCoroutine(DoAIMove(transform.position - CurrentNavigationZone.transform.position,
+            moveCoroutine = StartCoroutine(DoAIMove(transform.position + (transform.position - CurrentNavigationZone.transform.position),
                 Random.Range(migrationMinStoppingDistance, migrationMaxStoppingDistance), fleeMoveSpeed, fleeAngularSpeed, 0f));
         }
     }
@@ -272,9 +270,9 @@ public class AIBrain : MonoBehaviour
         agent.SetDestination(pos);
         WaitForSeconds waitForSecondsDelay = new WaitForSeconds(stopDelay);
 
-        // remainingDistance can read 0 right after SetDestination while the path is still being
-        // computed, so this loop may end early.
-        while (agent.remainingDistance > agent.stoppingDistance)
+        // remainingDistance reads 0 right after SetDestination while the path is still being
+        // computed, so the loop also waits for the path.
+        while (agent.pathPending || agent.remainingDistance > agent.stoppingDistance)
         {
             Debug.Log("Currently yielding return");
             yield return null;

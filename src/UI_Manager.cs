@@ -172,6 +172,7 @@ public class UI_Manager : MonoBehaviour
         uiTransmitWaveVisual.SetActive(false);
         cycleLeftButton.SetActive(false);
         cycleRightButton.SetActive(false);
+        allSongsInUseText.SetActive(false);
 
 
         foreach (Image song in musicButtonSprites)

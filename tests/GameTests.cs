@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -189,6 +190,28 @@ public class GameTests
         Run(FrameTime);
         Assert.False(Fan(1).dancingVisual.activeSelf || Fan(2).dancingVisual.activeSelf);
         Assert.True(Fan(1).neutralVisual.activeSelf);
+
+        // A fan whose start zone already plays its song on its first frame.
+        AIBrain late = new GameObject("Late Fan", typeof(NavMeshAgent)).AddComponent<AIBrain>();
+        late.agent = late.GetComponent<NavMeshAgent>();
+        late.startZone = Tower(1);
+        late.attractTypes = new[] { MusicType.Jazz };
+        late.fleeTypes = new MusicType[0];
+        late.neutralVisual = late.dancingVisual = new GameObject("Visual");
+        late.neutralAnimator = late.dancingAnimator = Fan(1).neutralAnimator;
+        Run(10);
+        Assert.InRange(Vector3.Distance(late.transform.position, Tower(1).transform.position), 0, 6.5f);
+
+        // A fan that runs to a far zone playing its song dances only once there.
+        ui = Level();
+        TurnOn(ui, 1);
+        ui.ClickedASongButton(2);
+        TurnOn(ui, 2);
+        Run(1);
+        Assert.False(Fan(3).dancingVisual.activeSelf);
+        Run(10);
+        Assert.True(Fan(3).dancingVisual.activeSelf);
+        Assert.InRange(Vector3.Distance(Fan(3).transform.position, Tower(1).transform.position), 0, 6.5f);
     }
 
     [Fact]
@@ -206,6 +229,16 @@ public class GameTests
         TurnOn(ui, 2);
         Run(FrameTime);
         Assert.Same(Tower(3), Fan(3).CurrentNavigationZone);
+
+        // With no safe zone left, it runs away from its own.
+        ui = Level();
+        TurnOn(ui, 1);
+        TurnOn(ui, 3);
+        Fan(3).transform.position = new Vector3(8, 0, 0);
+        TurnOn(ui, 2);
+        Run(5);
+        Assert.Same(Tower(2), Fan(3).CurrentNavigationZone);
+        Assert.True(Fan(3).transform.position.x > 12);
     }
 
     [Fact]

@@ -28,18 +28,24 @@ namespace UnityEngine.AI
         public float angularSpeed { get; set; } = 120;
         public float stoppingDistance { get; set; }
         public Vector3 velocity { get; private set; }
+        public bool pathPending { get; private set; }
+        // Reads 0 until the path is found.
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0;
 
         public bool SetDestination(Vector3 target)
         {
             destination = target;
-            hasPath = true;
+            hasPath = false;
+            pathPending = true;
             return true;
         }
 
-        // Walks straight at its speed until it is within stoppingDistance.
+        // Finds the path, a straight line, at its first step; then walks it at its speed until it
+        // is within stoppingDistance.
         internal void Move(float deltaTime)
         {
+            hasPath |= pathPending;
+            pathPending = false;
             float remaining = remainingDistance;
             if (remaining <= stoppingDistance)
             {
