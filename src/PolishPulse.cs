@@ -11,8 +11,6 @@ public class PolishPulse : MonoBehaviour
     float defSize;
     float currentSize = 1f;
 
-    public PolishPulse() {}
-
     public void Start()
     {
         img = GetComponent<Image>();

@@ -17,7 +17,6 @@ public class SimpleTitleScreen : MonoBehaviour
     /// forever.
     /// </summary>
     public enum titleStates {blank, title, cycleWaves}
-    public SimpleTitleScreen() {}
 
     public void Start()
     {

@@ -25,8 +25,6 @@ public class SongManager : MonoBehaviour
 
 	public static SongManager _SongManager;
 
-	public SongManager()	{	}
-
 	public void Awake()
 	{
 		if (_SongManager == null) { _SongManager = this; }
