@@ -34,7 +34,7 @@ public class UI_Manager : MonoBehaviour
     bool gameMenuTween = false;
 
     SongManager.Song[] currentSongButtons;
-    Vector2 buttonWidthHeight;
+    Vector2 buttonScale;
 
     Music_BouncePulseTest transmitter;
 
@@ -52,7 +52,7 @@ public class UI_Manager : MonoBehaviour
     {
         currentSongButtons = new SongManager.Song[3];
         // Cached so ShowSongOptions can reset an enlarged button back to this scale.
-        buttonWidthHeight = musicButtonSprites[0].rectTransform.localScale;
+        buttonScale = musicButtonSprites[0].rectTransform.localScale;
         transmitter = uiTransmitWaveVisual.GetComponent<Music_BouncePulseTest>();
     }
 
@@ -157,7 +157,7 @@ public class UI_Manager : MonoBehaviour
 
     public void StopTransmitting()
     {
-        SongManager.Song staticSong = SongManager._SongManager.returnSong(MusicType.Neutral);
+        SongManager.Song neutralSong = SongManager._SongManager.returnSong(MusicType.Neutral);
         
 
         //Update song text
@@ -165,7 +165,7 @@ public class UI_Manager : MonoBehaviour
 
         // Runs before songType is set to Neutral so the playing song's copy returns to the pool.
         ChangeSong(currentTower.songType, MusicType.Neutral);
-        currentTower.songType = staticSong.songEnum;
+        currentTower.songType = neutralSong.songEnum;
 
         buttonOffVisual.SetActive(true);
         buttonOnVisual.SetActive(false);
@@ -322,22 +322,22 @@ public class UI_Manager : MonoBehaviour
         }
 
         //Set the size of buttons back to normal
-        musicButtonSprites[0].rectTransform.localScale = buttonWidthHeight;
-        musicButtonSprites[1].rectTransform.localScale = buttonWidthHeight;
-        musicButtonSprites[2].rectTransform.localScale = buttonWidthHeight;
+        musicButtonSprites[0].rectTransform.localScale = buttonScale;
+        musicButtonSprites[1].rectTransform.localScale = buttonScale;
+        musicButtonSprites[2].rectTransform.localScale = buttonScale;
 
         //Set the current song button size larger than the rest.
         if (currentTower.songType == song1.songEnum)
         {
-            musicButtonSprites[0].rectTransform.localScale = new Vector2(buttonWidthHeight.x * 1.2f, buttonWidthHeight.y * 1.2f);
+            musicButtonSprites[0].rectTransform.localScale = new Vector2(buttonScale.x * 1.2f, buttonScale.y * 1.2f);
         }
         else if (song2 != null && currentTower.songType == song2.songEnum)
         {
-            musicButtonSprites[1].rectTransform.localScale = new Vector2(buttonWidthHeight.x * 1.2f, buttonWidthHeight.y * 1.2f);
+            musicButtonSprites[1].rectTransform.localScale = new Vector2(buttonScale.x * 1.2f, buttonScale.y * 1.2f);
         }
         else if (song3 != null && currentTower.songType == song3.songEnum)
         {
-            musicButtonSprites[2].rectTransform.localScale = new Vector2(buttonWidthHeight.x * 1.2f, buttonWidthHeight.y * 1.2f);
+            musicButtonSprites[2].rectTransform.localScale = new Vector2(buttonScale.x * 1.2f, buttonScale.y * 1.2f);
         }
     }
 
@@ -375,20 +375,20 @@ public class UI_Manager : MonoBehaviour
     /// </summary>
     public void CycleSongListLeft()
     {
-        SongManager.Song lastSong = levelSongList[0];
-        List<SongManager.Song> lastSongList = new List<SongManager.Song>();
+        SongManager.Song firstSong = levelSongList[0];
+        List<SongManager.Song> firstSongList = new List<SongManager.Song>();
         for (int i = levelSongList.Count - 1; i >= 0; i--)
         {
-            if (levelSongList[i].songEnum == lastSong.songEnum)
+            if (levelSongList[i].songEnum == firstSong.songEnum)
             {
                 //Save to list, remove at end
-                lastSongList.Add(levelSongList[i]);
+                firstSongList.Add(levelSongList[i]);
                 levelSongList.Remove(levelSongList[i]);
             }
         }
-        for (int i = 0; i < lastSongList.Count; i++)
+        for (int i = 0; i < firstSongList.Count; i++)
         {
-            levelSongList.Add(lastSongList[i]);
+            levelSongList.Add(firstSongList[i]);
         }
 
 
