@@ -42,16 +42,16 @@ public class Music_BouncePulseTest : MonoBehaviour
 	{
 		GetVolume();
 
-		Vector3 temp = myUIObject.rectTransform.localScale;
+		Vector3 scale = myUIObject.rectTransform.localScale;
 
 		// Silence keeps scale 1 and alpha 0.5; an rms of 0.4 gives scale 1.3 and alpha 1.1.
-		temp.x = (volume * rmsValue / 4) + 1;
-		temp.y = (volume * rmsValue / 4) + 1;
+		scale.x = (volume * rmsValue / 4) + 1;
+		scale.y = (volume * rmsValue / 4) + 1;
 
-		myUIObject.rectTransform.localScale = temp;
+		myUIObject.rectTransform.localScale = scale;
 
-		Color temp2 = myUIObject.color;
-		temp2.a = ((volume * rmsValue / 2) + 0.5f);
-		myUIObject.color = temp2;
+		Color color = myUIObject.color;
+		color.a = ((volume * rmsValue / 2) + 0.5f);
+		myUIObject.color = color;
 	}
 }
