@@ -226,9 +226,9 @@ public class AIBrain : MonoBehaviour
     /// </summary>
     private bool CheckMatchingMusicTypes(MusicType[] musicTypeListToCheck, MusicType musicTypeToCompare)
     {
-        foreach (MusicType attractType in musicTypeListToCheck)
+        foreach (MusicType musicType in musicTypeListToCheck)
         {
-            if (attractType == musicTypeToCompare) //song is one of the matching types
+            if (musicType == musicTypeToCompare) //song is one of the matching types
             {
                 return true;
             }
@@ -250,8 +250,7 @@ public class AIBrain : MonoBehaviour
             if (NavMesh.SamplePosition(randomDirection, out hit, 1.0f,NavMesh.AllAreas))
             {
                 getPointSuccess = true;
-                Vector3 finalPosition = hit.position;
-                return finalPosition;
+                return hit.position;
             }
         }
         return new Vector3(0,0,0);
