@@ -110,6 +110,8 @@ public static class Program
             screen.AppendLine($"arrows {Shown(ui.cycleLeftButton)}, all songs in use {Shown(ui.allSongsInUseText)}, turn on tower {Shown(ui.turnOnTowerText)}");
             Image wave = ui.uiTransmitWaveVisual.GetComponent<Image>();
             if (Shows(wave.gameObject)) { screen.AppendLine($"wave visual scale {wave.rectTransform.localScale.x:0.00}, alpha {wave.color.a:0.00}"); }
+            Image pulse = Scenes.pulse.GetComponent<Image>();
+            if (Shows(pulse.gameObject)) { screen.AppendLine($"turn on tower pulse width {pulse.rectTransform.sizeDelta.x:0}, alpha {pulse.color.a:0.00}"); }
         }
         for (int i = 0; i < towers.Length; i++)
         {
